@@ -166,8 +166,9 @@ public class invo : MonoBehaviour
       if (Loot_Direct)
       {
           // With Loot_Direct on, the id is also placed in the visible hand. In gem mode igot can
-          // be the same list as item_bag after TryOpen, and then the id is added twice.
-          igot.Add(jj);
+          // be the same list as item_bag after TryOpen, and then the id is not added again.
+          if (igot != GameManager.me.item_bag)
+              igot.Add(jj);
               List<int> nn = new List<int>();
               nn.Add(jj);
           Create_card(nn, zone_hand.transform, carte);
@@ -175,8 +176,8 @@ public class invo : MonoBehaviour
     }
 
     /// <summary>
-    /// Only checks the 100 cap. It adds to igot and the hand only when Loot_Direct is set, and
-    /// never writes item_bag.
+    /// Like drop_loot for a given id: it checks the 100 cap and writes item_bag. It adds to igot
+    /// and the hand only when Loot_Direct is set.
     /// </summary>
     public void drop_this_loot(int iam)
     {
@@ -186,10 +187,11 @@ public class invo : MonoBehaviour
             return;
         }
 
-
+        GameManager.me.item_bag.Add(iam);
         if (Loot_Direct)
         {
-            igot.Add(iam);
+            if (igot != GameManager.me.item_bag)
+                igot.Add(iam);
             List<int> nn = new List<int>();
             nn.Add(iam);
             Create_card(nn, zone_hand.transform, carte);
@@ -300,8 +302,11 @@ public class invo : MonoBehaviour
         if (Base_Type == bigtype.skill)
         {
             // Skill mode offers up to 3 ids from 0-49 not already in the hand, stuff or shop
-            // zones. These zone lists are read as they stand and are not re-read between the 3
-            // picks, so the same id can be offered more than once.
+            // zones, refreshed first. Each pick also leaves out the ids already picked, so the
+            // same id is not offered twice.
+            zone_hand.refresh();
+            zone_stuff.refresh();
+            pshop.GetComponent<DropZone>().refresh();
             List<int> iam_gotted = new List<int>();
             List<int> todsp = new List<int>();
             foreach (Item iii in zone_hand.igot)
@@ -312,6 +317,7 @@ public class invo : MonoBehaviour
 
             foreach(Item iii in  pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
+            iam_gotted.AddRange(ii);
 
 
             for (int jj = 0; jj < 50; jj++)
@@ -338,6 +344,7 @@ public class invo : MonoBehaviour
 
             foreach (Item iii in pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
+            iam_gotted.AddRange(ii);
 
 
             for (int jj = 0; jj < 50; jj++)
@@ -362,6 +369,7 @@ public class invo : MonoBehaviour
 
             foreach (Item iii in pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
+            iam_gotted.AddRange(ii);
 
 
             for (int jj = 0; jj < 50; jj++)
