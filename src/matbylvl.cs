@@ -24,9 +24,9 @@ public class matbylvl : MonoBehaviour {
     {
         for (int i = arr.Length - 1; i > 0; i--)
         {
-            // The upper bound is exclusive, so r never equals i and an element never stays where
-            // it is.
-            int r = UnityEngine.Random.Range(0, i);
+            // The upper bound is exclusive, so i + 1 lets r equal i and an element stay where it
+            // is.
+            int r = UnityEngine.Random.Range(0, i + 1);
             T tmp = arr[i];
             arr[i] = arr[r];
             arr[r] = tmp;
