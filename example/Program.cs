@@ -17,8 +17,12 @@ public static class Program
         while ((line = Console.ReadLine()) != null)
         {
             string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length > 0)
-                command(w);
+            try
+            {
+                if (w.Length > 0)
+                    command(w);
+            }
+            catch (Exception e) { Console.WriteLine(e.Message); }
             // A click that loads a level is done at the end of its frame.
             if (Application.pending != null)
                 wait(0);
@@ -60,7 +64,9 @@ public static class Program
                 break;
             case "drop":
                 GameObject card = find(a1), zone = find(a2);
-                if (card != null && zone != null)
+                if (zone != null && zone.GetComponent<IDropHandler>() == null)
+                    Console.WriteLine(a2 + " is no zone");
+                else if (card != null && zone != null)
                     zone.GetComponent<IDropHandler>().OnDrop(new PointerEventData { pointerDrag = card });
                 break;
             case "drag":
@@ -81,12 +87,12 @@ public static class Program
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, a3) : Convert.ChangeType(a3, f.FieldType, CultureInfo.InvariantCulture));
                 break;
             case "show":
-                if (a1 == null)
+                if ((a1 = string.Join(" ", w.Skip(1))) == "")
                     foreach (GameObject r in Engine.objects.Where(x => x.transform.parent == null))
                         Console.WriteLine(r.name + (r.activeSelf ? " " : " (inactive) ") + r.transform.position);
                 else if ((g = find(a1)) != null)
                 {
-                    Console.WriteLine(g.name + (g.activeSelf ? " " : " (inactive) ") + g.transform.position);
+                    Console.WriteLine(g.name + (g.activeSelf ? " " : " (inactive) ") + g.transform.position + " " + g.transform.eulerAngles);
                     foreach (Transform t in g.transform.children)
                         Console.WriteLine("  child " + t.name + (t.gameObject.activeSelf ? "" : " (inactive)"));
                     foreach (Component x in g.components.Skip(1))

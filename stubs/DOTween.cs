@@ -25,7 +25,7 @@ namespace DG.Tweening
             return this;
         }
 
-        // 0 or 1 plays once, -1 loops for ever.
+        // 0 or 1 plays once.
         public Sequence SetLoops(int loops)
         {
             this.loops = loops;
@@ -43,7 +43,7 @@ namespace DG.Tweening
         internal bool step(float dt)
         {
             elapsed += dt;
-            bool over = loops >= 0 && elapsed >= duration * Math.Max(loops, 1);
+            bool over = elapsed >= duration * Math.Max(loops, 1);
             float t = over ? duration : elapsed % duration;
             foreach (Tween p in parts)
             {
@@ -93,8 +93,7 @@ namespace DG.Tweening
                 set = k =>
                 {
                     float f = k * numJumps % 1;
-                    Vector3 p = from + (endValue - from) * k + Vector3.up * (jumpPower * 4 * f * (1 - f));
-                    target.position = snapping ? new Vector3((float)Math.Round(p.x), (float)Math.Round(p.y), (float)Math.Round(p.z)) : p;
+                    target.position = from + (endValue - from) * k + Vector3.up * (jumpPower * 4 * f * (1 - f));
                 }
             };
         }

@@ -205,8 +205,8 @@ namespace UnityEngine
         public Vector3 eulerAngles;
         public List<Transform> children = new List<Transform>();
         Transform p;
-        public Transform parent { get => p; set => SetParent(value); }
-        public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
+        public Transform parent => p;
+        public Vector3 localEulerAngles => eulerAngles;
         public Quaternion rotation { get => new Quaternion { euler = eulerAngles }; set => eulerAngles = value.euler; }
 
         public void SetParent(Transform parent)

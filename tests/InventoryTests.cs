@@ -104,9 +104,9 @@ public class InventoryTests
     }
 
     [Fact]
-    public void Craft_previews_a_result_and_taking_it_uses_the_inputs()
+    public void Craft_previews_a_clamped_result_and_taking_it_uses_the_inputs()
     {
-        invo iv = open(invo.bigtype.gem, gm => { gm.fakeloot = 0; gm.item_bag.Add(20); });
+        invo iv = open(invo.bigtype.gem, gm => { gm.fakeloot = 0; gm.item_bag.AddRange(new[] { 20, 28, 29 }); });
         iv.gameObject.SendMessage("Open_craft");
         drop(card(iv.zone_hand, 3), iv.craft2);
         drop(card(iv.zone_hand, 7), iv.craft3);
@@ -118,15 +118,8 @@ public class InventoryTests
         Assert.Equal(new[] { 13 }, ids(iv.result));
         drop(card(iv.result, 13), iv.zone_hand);
         Assert.Empty(ids(iv.craft2).Concat(ids(iv.craft3)).Concat(ids(iv.result)));
-        Assert.Equal(new[] { 7, 13 }, ids(iv.zone_hand));
+        Assert.Equal(new[] { 28, 29, 7, 13 }, ids(iv.zone_hand));
         Assert.Equal(6, GameManager.me.ilvl);
-    }
-
-    [Fact]
-    public void Craft_result_is_clamped_to_the_last_loot()
-    {
-        invo iv = open(invo.bigtype.gem, gm => gm.item_bag = new List<int> { 28, 29 });
-        iv.Open_craft();
         drop(card(iv.zone_hand, 28), iv.craft2);
         drop(card(iv.zone_hand, 29), iv.craft3);
         Assert.Equal(new[] { 29 }, ids(iv.result));

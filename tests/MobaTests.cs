@@ -30,7 +30,7 @@ public class MobaTests
     }
 
     [Fact]
-    public void Player_create_spawns_at_a_respawn_point_while_money_lasts()
+    public void Player_create_spawns_at_a_respawn_point_while_money_lasts_and_the_unit_walks()
     {
         moba m = open();
         m.gameObject.SendMessage("player_create", 4);
@@ -42,6 +42,8 @@ public class MobaTests
         m.equip[0].money = 0;
         m.player_create(4);
         Assert.Single(m.equip[0].basic);
+        Engine.Run(0.1f);
+        Assert.True(b.transform.position.z > -100);
     }
 
     [Fact]
