@@ -471,11 +471,7 @@ namespace UnityEngine
         public string playing;
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState();
-        public bool Play(string animation)
-        {
-            playing = animation;
-            return true;
-        }
+        public void Play(string animation) => playing = animation;
     }
 
     public class Camera : Behaviour
