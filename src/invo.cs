@@ -167,10 +167,12 @@ public class invo : MonoBehaviour
       {
           // With Loot_Direct on, the id is also placed in the visible hand. In gem mode igot can
           // be the same list as item_bag after TryOpen, and then the id is not added again.
+          // Before TryOpen, gem mode leaves the card to TryOpen.
           if (igot != GameManager.me.item_bag)
               igot.Add(jj);
               List<int> nn = new List<int>();
               nn.Add(jj);
+          if (Base_Type != bigtype.gem || igot == GameManager.me.item_bag)
           Create_card(nn, zone_hand.transform, carte);
       }
     }
@@ -194,6 +196,7 @@ public class invo : MonoBehaviour
                 igot.Add(iam);
             List<int> nn = new List<int>();
             nn.Add(iam);
+            if (Base_Type != bigtype.gem || igot == GameManager.me.item_bag)
             Create_card(nn, zone_hand.transform, carte);
         }
     }
@@ -302,8 +305,7 @@ public class invo : MonoBehaviour
         if (Base_Type == bigtype.skill)
         {
             // Skill mode offers up to 3 ids from 0-49 not already in the hand, stuff or shop
-            // zones, refreshed first. Each pick also leaves out the ids already picked, so the
-            // same id is not offered twice.
+            // zones, refreshed first, nor picked before.
             zone_hand.refresh();
             zone_stuff.refresh();
             pshop.GetComponent<DropZone>().refresh();
@@ -620,6 +622,7 @@ public class invo : MonoBehaviour
         Debug.Log("check_for_craft");
         if (crafted != null)
         Destroy(crafted);
+        crafted = null;
 
         craft2.igot = craft2.GetComponentsInChildren<Item>().ToList();
         craft3.igot = craft3.GetComponentsInChildren<Item>().ToList();
@@ -707,9 +710,11 @@ public class invo : MonoBehaviour
     void Update()
     {
         txt_money.text = (GameManager.me.txt_int(money));
-        me.Info2("Atk: "+me.atk+"     Def: "+me.def+"     Pow: "+me.mtk);
         if (zone_stuff.isActiveAndEnabled)
+        {
+        me.Info2("Atk: "+me.atk+"     Def: "+me.def+"     Pow: "+me.mtk);
           refresh_power();
+        }
     }
 	
 }

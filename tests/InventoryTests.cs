@@ -28,7 +28,7 @@ public class InventoryTests
     [Fact]
     public void Open_shows_the_saved_lists_after_dropping_pending_loot()
     {
-        invo iv = open(invo.bigtype.gem);
+        invo iv = open(invo.bigtype.gem, gm => GameObject.Find("invo").GetComponent<invo>().Loot_Direct = true);
         Assert.Equal(Enumerable.Range(0, 30).Select(x => "gem" + x), iv.all.Select(x => x.name));
         Assert.Equal(Enumerable.Range(0, 30), iv.all.Select(x => x.GetComponent<Loot>().id));
         Assert.Equal(GameManager.me.item_bag, ids(iv.zone_hand));
