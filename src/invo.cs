@@ -712,7 +712,7 @@ public class invo : MonoBehaviour
         txt_money.text = (GameManager.me.txt_int(money));
         if (zone_stuff.isActiveAndEnabled)
         {
-        me.Info2("Atk: "+me.atk+"     Def: "+me.def+"     Pow: "+me.mtk);
+          me.Info2("Atk: "+me.atk+"     Def: "+me.def+"     Pow: "+me.mtk);
           refresh_power();
         }
     }
