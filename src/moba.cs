@@ -60,7 +60,7 @@ public class moba : MonoBehaviour {
 
 
     }
-    public void player_create(int ok)
+    public void player_create(int id)
     {
         if (equip[0].money != 0)
         { 
@@ -69,28 +69,28 @@ public class moba : MonoBehaviour {
             GameObject[] p = GameObject.FindGameObjectsWithTag("Respawn");
             GameObject pp = p[Random.Range(0, p.Length)];
             equip[0].money--;
-            Create_unit(ok, pp.transform, 0);
+            Create_unit(id, pp.transform, 0);
             easy.me.play_sound(easy.Sonnore.sonclick, transform.position);
         }
     }
-    public void bot_create(int ok)
+    public void bot_create(int id)
     {
       if (equip[1].money != 0)
         { GameObject[] p = GameObject.FindGameObjectsWithTag("Finish");
             GameObject pp = p[Random.Range(0, p.Length)];
             equip[1].money--;
-            Create_unit(ok, pp.transform, 1);
+            Create_unit(id, pp.transform, 1);
         }
     }
-    public void Create_unit(int me, Transform pos, int tt)
+    public void Create_unit(int id, Transform pos, int team)
     {
-        GameObject cls = Instantiate(obj[me], pos.position, pos.rotation) as GameObject;
-        cls.SetActive(true);
-        cls.GetComponent<Basic_anim>().team = tt;
-        cls.GetComponent<Basic_anim>().Target = equip[tt].atk_pos;
-        equip[tt].basic.Add(cls.GetComponent<Basic_anim>());
+        GameObject unit = Instantiate(obj[id], pos.position, pos.rotation) as GameObject;
+        unit.SetActive(true);
+        unit.GetComponent<Basic_anim>().team = team;
+        unit.GetComponent<Basic_anim>().Target = equip[team].atk_pos;
+        equip[team].basic.Add(unit.GetComponent<Basic_anim>());
         // The tag is changed after spawning, so later spawn-point searches don't return units.
-        cls.tag = "Player";
+        unit.tag = "Player";
     }
 
     /// <summary>
@@ -122,9 +122,7 @@ public class moba : MonoBehaviour {
         equip[0].txt_score.text = equip[0].basic.Count.ToString();
         // Money is shown multiplied by 10.
         equip[0].txt_money.text = (equip[0].money*10).ToString();
-        Vector3 p = Camera.main.transform.position;
-        Vector3 pp = Camera.main.transform.localEulerAngles;
-        
+
         // Stick input turns the camera between -30 and 30 degrees of yaw. Vertical input zooms the
         // field of view between 30 and 60.
         mov = Mathf.Clamp(mov + ETCInput.GetAxis("Horizontal")*Time.deltaTime*speed_cam,-30, 30);
