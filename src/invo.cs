@@ -130,7 +130,7 @@ public class invo : MonoBehaviour
 
         // Sorts prefabs by their authored Loot id, then rewrites id and iam to the list position,
         // so saved ints index straight into all from here on.
-        all = all.OrderBy(x => x.GetComponent<Loot>().id).Select(x => x).ToList();
+        all = all.OrderBy(x => x.GetComponent<Loot>().id).ToList();
         for (int ii = 0; ii < all.Count; ii++)
         {
             all[ii].GetComponent<Loot>().iam = ii;
@@ -201,14 +201,14 @@ public class invo : MonoBehaviour
         }
     }
     
-    public IEnumerator Create_Loot(int me)
+    public IEnumerator Create_Loot(int id)
     {
-        Debug.Log("Create Loot "+me);
+        Debug.Log("Create Loot "+id);
         Panel_loot.SetActive(true);
         GameObject frag = Instantiate(carte, transform.position, Quaternion.identity) as GameObject;
         frag.transform.SetParent(Panel_loot.transform);
 
-        GameObject k = Instantiate(all[me], transform.position, Quaternion.identity) as GameObject;
+        GameObject k = Instantiate(all[id], transform.position, Quaternion.identity) as GameObject;
         k.transform.SetParent(frag.transform);
         frag.GetComponent<Item>().loot = k.GetComponent<Loot>();
         frag.GetComponent<Item>().only_img = true;
@@ -277,29 +277,28 @@ public class invo : MonoBehaviour
     /// </summary>
     public void Add_Item_Shop()
     {
-        List<int> ii = new List<int>();
-        ii.Clear();
+        List<int> offer = new List<int>();
         ilvl = GameManager.me.ilvl;
         if (Base_Type == bigtype.gem)
         {
             int jj = Mathf.Clamp(Random.Range(ilvl - 10, ilvl + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
             jj = Mathf.Clamp(Random.Range(ilvl + 50 - 10, ilvl + 50 + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
             jj = Mathf.Clamp(Random.Range(ilvl + 100 - 10, ilvl + 100 + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
             jj = Mathf.Clamp(Random.Range(ilvl + 200 - 10, ilvl + 200 + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
         }
 
         if (Base_Type == bigtype.food)
         {
             int jj = Mathf.Clamp(Random.Range(ilvl - 10, ilvl + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
             jj = Mathf.Clamp(Random.Range(ilvl - 10, ilvl + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
             jj = Mathf.Clamp(Random.Range(ilvl - 10, ilvl + 10), 0, all.Count - 1);
-            ii.Add(jj);
+            offer.Add(jj);
         }
 
         if (Base_Type == bigtype.skill)
@@ -319,7 +318,7 @@ public class invo : MonoBehaviour
 
             foreach(Item iii in  pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
-            iam_gotted.AddRange(ii);
+            iam_gotted.AddRange(offer);
 
 
             for (int jj = 0; jj < 50; jj++)
@@ -330,12 +329,9 @@ public class invo : MonoBehaviour
             if (todsp.Count != 0)
             {
                 int jj = Random.Range(0, todsp.Count);
-                int tt = todsp[jj];
-                ii.Add(tt);
+                offer.Add(todsp[jj]);
             }
 
-            iam_gotted.Clear();
-            todsp.Clear();
             iam_gotted = new List<int>();
             todsp = new List<int>();
             foreach (Item iii in zone_hand.igot)
@@ -346,7 +342,7 @@ public class invo : MonoBehaviour
 
             foreach (Item iii in pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
-            iam_gotted.AddRange(ii);
+            iam_gotted.AddRange(offer);
 
 
             for (int jj = 0; jj < 50; jj++)
@@ -356,11 +352,8 @@ public class invo : MonoBehaviour
             if (todsp.Count != 0)
             {
                 int jj = Random.Range(0, todsp.Count);
-                int tt = todsp[jj];
-                ii.Add(tt);
+                offer.Add(todsp[jj]);
             }
-            iam_gotted.Clear();
-            todsp.Clear();
             iam_gotted = new List<int>();
             todsp = new List<int>();
             foreach (Item iii in zone_hand.igot)
@@ -371,7 +364,7 @@ public class invo : MonoBehaviour
 
             foreach (Item iii in pshop.GetComponent<DropZone>().igot)
                 iam_gotted.Add(iii.iam);
-            iam_gotted.AddRange(ii);
+            iam_gotted.AddRange(offer);
 
 
             for (int jj = 0; jj < 50; jj++)
@@ -381,12 +374,11 @@ public class invo : MonoBehaviour
             if (todsp.Count != 0)
             {
                 int jj = Random.Range(0, todsp.Count);
-                int tt = todsp[jj];
-                ii.Add(tt);
+                offer.Add(todsp[jj]);
             }
         }
 
-        Create_card(ii, pshop.transform, carte);
+        Create_card(offer, pshop.transform, carte);
         Canvas.ForceUpdateCanvases();
     }
 
@@ -501,7 +493,7 @@ public class invo : MonoBehaviour
             frag.GetComponent<Item>().loot = k.GetComponent<Loot>();
             // check_for_craft reads this right after the call to find the card it just made.
             Lastcraft = frag;
-            frag.name = go[ii].ToString() + all[go[ii]].name; ;
+            frag.name = go[ii].ToString() + all[go[ii]].name;
             frag.SetActive(true);
             frag.GetComponent<Item>().result_craft = where.GetComponent<DropZone>().result_craft;
 
@@ -528,7 +520,7 @@ public class invo : MonoBehaviour
     public void Info2(string str)
     {
        minfo.SetActive(true);
-       txt_info.text = string.Empty + str;
+       txt_info.text = str;
     }
 
     public void Open_craft()
@@ -709,7 +701,7 @@ public class invo : MonoBehaviour
     /// </summary>
     void Update()
     {
-        txt_money.text = (GameManager.me.txt_int(money));
+        txt_money.text = GameManager.me.txt_int(money);
         if (zone_stuff.isActiveAndEnabled)
         {
           me.Info2("Atk: "+me.atk+"     Def: "+me.def+"     Pow: "+me.mtk);
