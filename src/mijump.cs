@@ -10,10 +10,10 @@ public class mijump : MonoBehaviour {
     IEnumerator Start()
     {
         DOTween.Init();
-        Sequence my = DOTween.Sequence();
-        my.Append(transform.DOJump(move_to, (hauteur), 1, durer, false));
-        my.SetLoops(0);
-        my.Play();
+        Sequence jump = DOTween.Sequence();
+        jump.Append(transform.DOJump(move_to, hauteur, 1, durer, false));
+        jump.SetLoops(0);
+        jump.Play();
         // Destroys the object once the jump's duration has passed, so durer sets both the tween
         // and the object's lifetime.
         yield return new WaitForSeconds(durer);
