@@ -476,24 +476,24 @@ public class invo : MonoBehaviour
     }
 
     /// <summary>
-    /// Each int in go must be a valid index into all. The card is parented to where, which must
+    /// Each int in ids must be a valid index into all. The card is parented to where, which must
     /// have a DropZone. Stats are added only for zone_stuff, so cards created there twice are
     /// counted twice until refresh_power runs.
     /// </summary>
-    public void Create_card(List<int> go, Transform where, GameObject cart)
+    public void Create_card(List<int> ids, Transform where, GameObject cart)
     {
-        for (int ii = 0; ii < go.Count; ii++)
+        for (int ii = 0; ii < ids.Count; ii++)
         {
 
-            Debug.Log(where.name + "Create_card" + go[ii]);
+            Debug.Log(where.name + "Create_card" + ids[ii]);
             GameObject frag = Instantiate(cart, transform.position, Quaternion.identity) as GameObject;
             frag.transform.SetParent(where);
-            GameObject k = Instantiate(all[go[ii]], transform.position, Quaternion.identity) as GameObject;
+            GameObject k = Instantiate(all[ids[ii]], transform.position, Quaternion.identity) as GameObject;
             k.transform.SetParent(frag.transform);
             frag.GetComponent<Item>().loot = k.GetComponent<Loot>();
             // check_for_craft reads this right after the call to find the card it just made.
             Lastcraft = frag;
-            frag.name = go[ii].ToString() + all[go[ii]].name;
+            frag.name = ids[ii].ToString() + all[ids[ii]].name;
             frag.SetActive(true);
             frag.GetComponent<Item>().result_craft = where.GetComponent<DropZone>().result_craft;
 
